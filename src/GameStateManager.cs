@@ -40,6 +40,7 @@ public class GameStateManager : MonoBehaviour
 
     public void returnMain()
     {
+        Time.timeScale = 1.0f;
         SceneManager.LoadScene(0);
     }
 

@@ -1,0 +1,5 @@
+// Stand-in for the Polygon Arsenal demo's button script: PolygonFireProjectile only holds one.
+namespace PolygonArsenal
+{
+    public class PolygonButtonScript : UnityEngine.MonoBehaviour { }
+}
