@@ -14,6 +14,8 @@ string line;
 while (Engine.Running && (line = Console.ReadLine()) != null)
 {
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+    if (words.Length == 0)
+        continue;
     try
     {
         Run(words);

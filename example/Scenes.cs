@@ -28,13 +28,18 @@ public static class Scenes
         return t;
     }
 
-    static void MainMenu()
+    static GameObject MainCamera()
     {
         GameObject camera = Make("Main Camera");
         Camera view = camera.AddComponent<Camera>();
         view.aspect = 0.5625f;
         view.orthographicSize = 5;
-        camera.AddComponent<BasicCameraManager>().adaptPosition = 1;
+        return camera;
+    }
+
+    static void MainMenu()
+    {
+        MainCamera().AddComponent<BasicCameraManager>().adaptPosition = 1;
 
         Transform canvas = Make("Canvas").transform;
         MainMenuManager menu = Make("MainMenuManager").AddComponent<MainMenuManager>();
@@ -50,10 +55,7 @@ public static class Scenes
 
     static void SampleScene()
     {
-        GameObject camera = Make("Main Camera");
-        Camera view = camera.AddComponent<Camera>();
-        view.aspect = 0.5625f;
-        view.orthographicSize = 5;
+        GameObject camera = MainCamera();
         camera.AddComponent<Shake>().camAnim = camera.AddComponent<Animator>();
 
         GameObject core = Make("Fudujizhixin");

@@ -47,6 +47,8 @@ namespace UnityEngine
 
         public static void Press(KeyCode key) => keys.Add(key);
 
+        /// <summary>One frame: deltaTime set, Start for new behaviours, Update, coroutines resumed,
+        /// delayed Destroys done, the keys pressed for it released.</summary>
         public static void Frame()
         {
             Time.deltaTime = 1f / 60f * Time.timeScale;
