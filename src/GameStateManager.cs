@@ -52,8 +52,8 @@ public class GameStateManager : MonoBehaviour
             TGSDK.ShowAd("YOUR_AD_PLACEMENT_ID");//传入广告位ID
         }
 
-        // Assigned with =, so each call replaces the previous callback. Coins added here are saved
-        // only on quit or at the next purchase.
+        // Assigned with =, so each call replaces the previous callback. The coins are saved at once,
+        // as Start loads them again when the scene reloads.
         TGSDK.AdCompleteCallback = (ret) =>
         {
             // 奖励
@@ -61,6 +61,7 @@ public class GameStateManager : MonoBehaviour
             // 此处放给玩家加钱
             CoinCount += 100;
             shopCoinCountT.text = CoinCount.ToString();
+            ES3.Save<int>("coin", CoinCount);
         };
     }
 

@@ -62,6 +62,10 @@ public class MonsterMovementManager : MonoBehaviour
 
     public void getHurt(float f){
 
+         // Destroy is deferred, so a monster already dead can be hit again this frame.
+         if(currentHealth <= 0){
+            return;
+         }
          currentHealth -= f;
         selfHealthBar.GetComponent<SimpleHealthBar>().UpdateBar(currentHealth, selfInitHealth);
          

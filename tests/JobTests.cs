@@ -151,6 +151,9 @@ public class JobTests
         TGSDK.AdCompleteCallback(TGSDK.shownAd);
         Assert.Equal(100, GameStateManager.CoinCount);
         Assert.Equal("100", Text("ShopCoinText"));
+        State.restartGame();
+        Engine.Frame();
+        Assert.Equal(100, GameStateManager.CoinCount);
     }
 
     [Fact]
