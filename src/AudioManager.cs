@@ -3,7 +3,7 @@ using UnityEngine;
 public class AudioManager : MonoBehaviour
 {
     public static AudioClip collection, errorS;
-    static AudioSource audoSrc;
+    static AudioSource audioSrc;
     int soundId;
     int streamId;
     int errorSid;
@@ -11,7 +11,7 @@ public class AudioManager : MonoBehaviour
     {
         collection = Resources.Load<AudioClip>("collection");
         errorS = Resources.Load<AudioClip>("error");
-        audoSrc = GetComponent<AudioSource>();
+        audioSrc = GetComponent<AudioSource>();
         AndroidNativeAudio.makePool(1);
         // Only "collection" is loaded into the native pool. "error" plays through the Unity
         // AudioSource, and any other clip name does nothing.
@@ -26,7 +26,7 @@ public class AudioManager : MonoBehaviour
                 streamId = AndroidNativeAudio.play(soundId, 1, -1, 1, 0, 1);
                 break;
             case "error":
-                audoSrc.PlayOneShot(errorS);
+                audioSrc.PlayOneShot(errorS);
                 break;
         }
     }

@@ -10,7 +10,7 @@ public class CheckIfBoughtWeapons : MonoBehaviour
     {
         if (ES3.KeyExists("weapon_package"))
         {
-            List<int> weaponP = ES3.Load<List<int>>("weapon_package");
+            List<int> weapon_pack = ES3.Load<List<int>>("weapon_package");
             foreach (GameObject obj in weapons_obj)
             {
                 // The weapon number comes from the last two characters of the name, so "Gun 7"
@@ -22,7 +22,7 @@ public class CheckIfBoughtWeapons : MonoBehaviour
                 if (int.TryParse(strObj, out intObj))
                 {
                     int d = int.Parse(strObj);
-                    if (!weaponP.Contains(d))
+                    if (!weapon_pack.Contains(d))
                     {
                         obj.SetActive(false);
                     } else

@@ -71,20 +71,20 @@ public class GameStateManager : MonoBehaviour
     {
         
         //加载炮弹脚本信息
-        int waeponID;
+        int weaponID;
         // With no saved shell, shell 0 is used and written so the key exists next session.
         if (ES3.KeyExists("weapon"))
         {
-            waeponID = ES3.Load<int>("weapon");
-            print("hello this is the wpid" + waeponID);
+            weaponID = ES3.Load<int>("weapon");
+            print("hello this is the wpid" + weaponID);
         }
         else
         {
-            waeponID = 0;
-            ES3.Save<int>("weapon", waeponID);
+            weaponID = 0;
+            ES3.Save<int>("weapon", weaponID);
             print("data stored");
         }
-        PolygonFireOBJ.GetComponent<PolygonFireProjectile>().currentProjectile = waeponID;
+        PolygonFireOBJ.GetComponent<PolygonFireProjectile>().currentProjectile = weaponID;
 
 
         //加载金币

@@ -112,23 +112,23 @@ public class MonsterManager : MonoBehaviour
      */
     public void updateMonsterLevel()
     {
-        int temp;
+        int expectedLevel;
         // One level per 60 spawns: 125 spawns gives 125 / 60 + 1 = 3.
-        temp = monsterGenerationCount / 60 + 1;
-        if (temp != monsterLevel)
+        expectedLevel = monsterGenerationCount / 60 + 1;
+        if (expectedLevel != monsterLevel)
         {
             GameObject w = Instantiate(monsterUpgradeWarningT, mainCanvas.transform);
             Destroy(w.gameObject, 1.5f);
             monsterUpgradeWaringP.Play();
-            // Rises by one per call, not straight to temp.
+            // Rises by one per call, not straight to expectedLevel.
             monsterLevel++;
             changeMonsterLevel();
             //提高难度
             if (SpawnInterval > 0.5)
             {
                 // Computed from the starting interval, not the current one: starting at 2.0 with
-                // temp 5 gives 1.9.
-                SpawnInterval = initSpawnInterval - 0.02f * temp; 
+                // expectedLevel 5 gives 1.9.
+                SpawnInterval = initSpawnInterval - 0.02f * expectedLevel; 
             }
             
         }

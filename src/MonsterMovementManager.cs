@@ -60,13 +60,13 @@ public class MonsterMovementManager : MonoBehaviour
         }
     }
 
-    public void getHurt(float f){
+    public void getHurt(float damage){
 
          // Destroy is deferred, so a monster already dead can be hit again this frame.
          if(currentHealth <= 0){
             return;
          }
-         currentHealth -= f;
+         currentHealth -= damage;
         selfHealthBar.GetComponent<SimpleHealthBar>().UpdateBar(currentHealth, selfInitHealth);
          
 

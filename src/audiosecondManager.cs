@@ -3,14 +3,14 @@ using UnityEngine;
 public class audiosecondManager : MonoBehaviour
 {
     public static AudioClip errorS;
-    static AudioSource audoSrc;
+    static AudioSource audioSrc;
     int soundId;
     int streamId;
     int errorSid;
     private void Start()
     {
         errorS = Resources.Load<AudioClip>("error");
-        audoSrc = GetComponent<AudioSource>();
+        audioSrc = GetComponent<AudioSource>();
         AndroidNativeAudio.makePool(1);
         // The id is loaded again on every play call, so errorSid holds whichever load ran most
         // recently.

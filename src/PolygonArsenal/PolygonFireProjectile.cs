@@ -119,18 +119,18 @@ namespace PolygonArsenal
             } 
             else
             {
-                GameObject ho = Instantiate(projectiles[currentProjectile],
+                GameObject projectile = Instantiate(projectiles[currentProjectile],
                     spawnPosition.position, 
                     Quaternion.identity);
                     
 
                 // LookAt aims the forward axis at the target, so the force below heads there. The
                 // prefab must carry a Rigidbody.
-                ho.transform.LookAt(target_pos);
+                projectile.transform.LookAt(target_pos);
 
                 //Add force to the "Projectile" rigidbody
                 
-                ho.GetComponent<Rigidbody>().AddForce(ho.transform.forward * speed);                                   
+                projectile.GetComponent<Rigidbody>().AddForce(projectile.transform.forward * speed);                                   
             }
 
           
