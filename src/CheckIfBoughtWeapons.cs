@@ -21,8 +21,7 @@ public class CheckIfBoughtWeapons : MonoBehaviour
                 // Objects whose name does not end in a number keep their current active state.
                 if (int.TryParse(strObj, out intObj))
                 {
-                    int d = int.Parse(strObj);
-                    if (!weapon_pack.Contains(d))
+                    if (!weapon_pack.Contains(intObj))
                     {
                         obj.SetActive(false);
                     } else

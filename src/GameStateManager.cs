@@ -91,8 +91,7 @@ public class GameStateManager : MonoBehaviour
         if (ES3.KeyExists("coin"))
         {
             // CoinCount is static, so this replaces whatever it held before the scene reload.
-            int c = ES3.Load<int>("coin");
-            CoinCount = c;
+            CoinCount = ES3.Load<int>("coin");
         }
         else
         {
@@ -197,7 +196,7 @@ public class GameStateManager : MonoBehaviour
                 ES3.Save<int>("weapon", weaponID);//保存当前使用的武器的信息
                 SaveWeaponIntoPack(weaponID);//保存武器到武器包
 
-                BuyResponse.GetComponentInChildren<TextMeshProUGUI>().text = "购买成功!"; ;
+                BuyResponse.GetComponentInChildren<TextMeshProUGUI>().text = "购买成功!";
                 BuyResponse.SetActive(true);
 
                 // Example: 250 coins buying shell 18 at price 200 leaves 50; with 120 coins the
@@ -213,7 +212,7 @@ public class GameStateManager : MonoBehaviour
             else
             {
                 BuyResponse.SetActive(true);
-                BuyResponse.GetComponentInChildren<TextMeshProUGUI>().text = "已经购买过该炮弹!"; ;
+                BuyResponse.GetComponentInChildren<TextMeshProUGUI>().text = "已经购买过该炮弹!";
                 print("购买过该武器");
             }
         }
@@ -230,7 +229,7 @@ public class GameStateManager : MonoBehaviour
             ES3.Save<int>("weapon", weaponID);//保存当前使用的武器的信息
             SaveWeaponIntoPack(weaponID);//保存武器到武器包
 
-            BuyResponse.GetComponentInChildren<TextMeshProUGUI>().text = "购买成功!"; ;
+            BuyResponse.GetComponentInChildren<TextMeshProUGUI>().text = "购买成功!";
             BuyResponse.SetActive(true);
 
             CoinCount -= weaponPrice[weaponID];

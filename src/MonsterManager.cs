@@ -118,7 +118,7 @@ public class MonsterManager : MonoBehaviour
         if (expectedLevel != monsterLevel)
         {
             GameObject w = Instantiate(monsterUpgradeWarningT, mainCanvas.transform);
-            Destroy(w.gameObject, 1.5f);
+            Destroy(w, 1.5f);
             monsterUpgradeWaringP.Play();
             // Rises by one per call, not straight to expectedLevel.
             monsterLevel++;
