@@ -1,4 +1,4 @@
-// One test a job of shared/JOBS.md, with the rules it rests on, through the example's scenes.
+// One test for each thing the game does, with the rules it rests on, through the example's scenes.
 using System;
 using System.Collections.Generic;
 using System.IO;
